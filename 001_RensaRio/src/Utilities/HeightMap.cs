@@ -369,12 +369,12 @@ namespace RensaRio.Utilities
                     float p3 = heightField[x1 + (y2 * oldWidth)];
                     float p4 = heightField[x2 + (y2 * oldWidth)];
 
-                    // xOffset and yOffset can be negative here, so Lerp is given a weight between
-                    // -0.5 and 0.5 from the nearer texel.
-                    float i1 = MathHelper.Lerp(p1, p2, xOffset);
-                    float i2 = MathHelper.Lerp(p3, p4, xOffset);
+                    // The second texel lies on the side the offset points to, so the weight
+                    // towards it is the offset's size, between 0 and 0.5.
+                    float i1 = MathHelper.Lerp(p1, p2, Math.Abs(xOffset));
+                    float i2 = MathHelper.Lerp(p3, p4, Math.Abs(xOffset));
 
-                    newHeightField[x + (y * newWidth)] = MathHelper.Lerp(i1, i2, yOffset);
+                    newHeightField[x + (y * newWidth)] = MathHelper.Lerp(i1, i2, Math.Abs(yOffset));
                 }
             }
 
