@@ -449,7 +449,7 @@ namespace XnaGuiContentPipeline
             }
             else
             {
-                return context.BuildAsset<SpriteFontContent, SpriteFontContent>(font,typeof(SpriteTextureProcessor).Name, null, null, null);
+                return context.BuildAsset<SpriteFontContent, SpriteFontContent>(font,typeof(FontTextureProcessor).Name, null, null, null);
             }
             
             
@@ -511,7 +511,7 @@ namespace XnaGuiContentPipeline
 
         public override string GetRuntimeReader(TargetPlatform targetPlatform)
         {
-            return "RensaRio.Gui.Theming.UiThemeElemetReader, RensaRio.Gui";
+            return "RensaRio.Gui.Theming.UiThemeElementReader, RensaRio.Gui";
         }
     }
     [ContentTypeWriter]

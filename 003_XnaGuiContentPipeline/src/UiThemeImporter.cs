@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework;
 
 namespace XnaGuiContentPipeline
 {
-	[ContentImporter(".uitheme", DisplayName = "RensaRio UiThemeImporter", DefaultProcessor = "RensaRio UiThemeImporter")]
+	[ContentImporter(".uitheme", DisplayName = "RensaRio UiThemeImporter", DefaultProcessor = "UiThemeProcessor")]
 	public class UiThemeImporter: ContentImporter<UiThemeContent>
 	{
 		/// <summary>
