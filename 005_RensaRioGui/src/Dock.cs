@@ -11,17 +11,17 @@ namespace RensaRio.Gui
 		/// <summary>
 		/// The horizontal alignment of the control.
 		/// </summary>
-		public Align Horizontal;
+		public UiAlignStyle Horizontal;
 		/// <summary>
 		/// The vertical alignment of the control.
 		/// </summary>
-		public Valign Vertical;
+		public UiAlignStyle Vertical;
 		/// <summary>
 		/// A dock is floating only when neither axis has an alignment.
 		/// </summary>
-		public bool Floating { get { return Vertical == Valign.None && Horizontal == Align.None; } }
+		public bool Floating { get { return Vertical == UiAlignStyle.None && Horizontal == UiAlignStyle.None; } }
 
-		public Dock(Align horizontal, Valign vertical)
+		public Dock(UiAlignStyle horizontal, UiAlignStyle vertical)
 		{
 			Horizontal = horizontal;
 			Vertical = vertical;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
+using RensaRio.Gui.Theming;
 
 namespace RensaRio.Gui
 {
@@ -60,9 +61,9 @@ namespace RensaRio.Gui
 					string state = input.ReadObject<string>();
 					Rectangle rect0 = input.ReadObject<Rectangle>();
 					Rectangle rect1 = input.ReadObject<Rectangle>();
-					// The two rectangles are passed to RectangleTiled in the order they were read;
+					// The two rectangles are passed to UiRectangle in the order they were read;
 					// swapping them changes how the tiles are built.
-					RectangleTiled rectTiled = new RectangleTiled(rect0, rect1);
+					UiRectangle rectTiled = new UiRectangle(rect0, rect1);
 					// SetRectangle replaces an earlier entry, so a repeated state name keeps the
 					// last rectangles read.
 					pair.SetRectangle(state, rectTiled);
@@ -99,11 +100,11 @@ namespace RensaRio.Gui
 		/// <param name="element">Name of the skin element the rectangle belongs to, e.g. "Button"</param>
 		/// <param name="state">State of the skin element, as bundled rectangles can be drawn with multiple states. Eg: "Default", "Hover"</param>
 		/// <returns>Tiled rectangle for the specified skin element and state</returns>
-		public RectangleTiled GetRectangle(string element, string state)
+		public UiRectangle GetRectangle(string element, string state)
 		{
-			// An unknown element yields a default RectangleTiled; a known element with an unknown
+			// An unknown element yields a default UiRectangle; a known element with an unknown
 			// state does the same via TextureRectanglePair.GetRectangle.
-			TextureRectanglePair pair = null; RectangleTiled source = new RectangleTiled();
+			TextureRectanglePair pair = null; UiRectangle source = new UiRectangle();
 			if (rectangles.TryGetValue(element, out pair))
 			{
 				source = pair.GetRectangle(state);
@@ -117,11 +118,11 @@ namespace RensaRio.Gui
 		/// <param name="element">Name of the skin element the rectangle belongs to, e.g. "Button"</param>
 		/// <param name="state">State of the skin element, as bundled rectangles can be drawn with multiple states. Eg: "Default", "Hover"</param>
 		/// <returns>Tiled rectangle for the specified skin element and state</returns>
-		public RectangleTiled GetRectangle(string element, string state, RectangleTiled defaultItem)
+		public UiRectangle GetRectangle(string element, string state, UiRectangle defaultItem)
 		{
 			// The fallback only covers an unknown element; a known element lacking this state
-			// still returns a default RectangleTiled, not defaultItem.
-			TextureRectanglePair pair = null; RectangleTiled source = defaultItem;
+			// still returns a default UiRectangle, not defaultItem.
+			TextureRectanglePair pair = null; UiRectangle source = defaultItem;
 			if (rectangles.TryGetValue(element, out pair))
 			{
 				source = pair.GetRectangle(state);
@@ -134,7 +135,7 @@ namespace RensaRio.Gui
 		/// </summary>
 		public class TextureRectanglePair
 		{
-			private Dictionary<string, RectangleTiled> rectangles;
+			private Dictionary<string, UiRectangle> rectangles;
 			public string TextureName { get; set; }
 
 			/// <summary>
@@ -143,17 +144,17 @@ namespace RensaRio.Gui
 			public TextureRectanglePair()
 			{
 				TextureName = String.Empty;
-				rectangles = new Dictionary<string, RectangleTiled>();
+				rectangles = new Dictionary<string, UiRectangle>();
 			}
 
 			/// <summary>
-			/// Gets a RectangleTiled by its state, such as "Default" or "Hover".
+			/// Gets a UiRectangle by its state, such as "Default" or "Hover".
 			/// </summary>
 			/// <param name="state">State of the rectangle, e.g. "Hover"</param>
-			/// <returns>The RectangleTiled that belongs to the specified state</returns>
-			public RectangleTiled GetRectangle(string state)
+			/// <returns>The UiRectangle that belongs to the specified state</returns>
+			public UiRectangle GetRectangle(string state)
 			{
-				RectangleTiled result = new RectangleTiled();
+				UiRectangle result = new UiRectangle();
 				// TryGetValue overwrites result with the default value on a miss, so the initial
 				// assignment does not act as a fallback.
 				rectangles.TryGetValue(state, out result);
@@ -161,11 +162,11 @@ namespace RensaRio.Gui
 			}
 
 			/// <summary>
-			/// Sets a RectangleTiled by its state.
+			/// Sets a UiRectangle by its state.
 			/// </summary>
 			/// <param name="state">The state to associate with the specified rectangle, such as "Default" or "Hover"</param>
-			/// <param name="rectangle">The RectangleTiled to add or replace</param>
-			public void SetRectangle(string state, RectangleTiled rectangle)
+			/// <param name="rectangle">The UiRectangle to add or replace</param>
+			public void SetRectangle(string state, UiRectangle rectangle)
 			{
 				// Adds or replaces, so setting the same state twice never throws.
 				if (rectangles.ContainsKey(state))
@@ -179,7 +180,7 @@ namespace RensaRio.Gui
 			}
 
 			/// <summary>
-			/// Removes a RectangleTiled from this TextureRectanglePair.
+			/// Removes a UiRectangle from this TextureRectanglePair.
 			/// </summary>
 			/// <param name="state">The state of the rectangle to remove, e.g. "Hover"</param>
 			/// <returns>True if the rectangle was found and removed</returns>
@@ -199,15 +200,15 @@ namespace RensaRio.Gui
 			/// </summary>
 			/// <param name="skinElementName">The skin element the rectangle belongs to, e.g. "Button"</param>
 			/// <param name="state">The state of the rectangle, e.g. "Default"</param>
-			/// <returns>The RectangleTiled that is associated with the name and state.</returns>
-			public RectangleTiled GetRectangle(string skinElementName, string state)
+			/// <returns>The UiRectangle that is associated with the name and state.</returns>
+			public UiRectangle GetRectangle(string skinElementName, string state)
 			{
 				TextureRectanglePair pair = null;
 				if (TryGetValue(skinElementName, out pair))
 				{
 					return pair.GetRectangle(state);
 				}
-				return new RectangleTiled();
+				return new UiRectangle();
 			}
 
 			/// <summary>
@@ -237,25 +238,25 @@ namespace RensaRio.Gui
 				// rectangles. For "10 20 30 40" the two rectangles start at (10,20) and (40,60),
 				// both with zero size.
 				int[] xywh = Text.XmlStringConverter.ToInt32Array(rectangledata);
-				RectangleTiled rect = new RectangleTiled();
+				UiRectangle rect = new UiRectangle();
 				try
 				{
 					if (xywh.Length == 4)
 					{
 						// With four numbers only positions are kept; the second rectangle's
 						// position is the far corner of the area.
-						rect = new RectangleTiled(new Rectangle(xywh[0], xywh[1], 0, 0), new Rectangle(xywh[0] + xywh[2], xywh[1] + xywh[3], 0, 0));
+						rect = new UiRectangle(new Rectangle(xywh[0], xywh[1], 0, 0), new Rectangle(xywh[0] + xywh[2], xywh[1] + xywh[3], 0, 0));
 					}
 					else if (xywh.Length == 8)
 					{
-						rect = new RectangleTiled(new Rectangle(xywh[0], xywh[1], xywh[2], xywh[3]), new Rectangle(xywh[4], xywh[5], xywh[6], xywh[7]));
+						rect = new UiRectangle(new Rectangle(xywh[0], xywh[1], xywh[2], xywh[3]), new Rectangle(xywh[4], xywh[5], xywh[6], xywh[7]));
 					}
 				}
 				catch (Exception)
 				{
 				}
 				// Any other count of numbers, or a failure inside the try, still stores a default
-				// RectangleTiled for the state.
+				// UiRectangle for the state.
 				SetRectangle(skinElementName, state, rect);
 			}
 
@@ -265,7 +266,7 @@ namespace RensaRio.Gui
 			/// <param name="skinElementName">The name of the skin element to set the rectangle for, e.g. "Button"</param>
 			/// <param name="state">The state of the skin element to set the rectangle for, e.g. "Hover"</param>
 			/// <param name="rect">The rectangle to draw</param>
-			public void SetRectangle(string skinElementName, string state, RectangleTiled rect)
+			public void SetRectangle(string skinElementName, string state, UiRectangle rect)
 			{
 				// Creates the element on first use, so states can be set before its texture name
 				// is.

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using RensaRio.Gui.Elements;
 
 namespace RensaRio.Gui
 {
@@ -9,10 +10,6 @@ namespace RensaRio.Gui
 	/// </summary>
 	public class UiCheckBox : UiButton
 	{
-		/// <summary>
-		/// The skin source to draw when the check box is checked.
-		/// </summary>
-		private RectangleTiled skinSourceChecked;
 		/// <summary>
 		/// The field starts false and is set directly, so construction never raises CheckedChanged.
 		/// </summary>
@@ -46,29 +43,31 @@ namespace RensaRio.Gui
 		/// </summary>
 		public UiCheckBox()
 		{
-			Margin = new Padding(3);
-			Padding = new Padding(3);
-			TextAlign = Align.OutsideRight;
-			TextValign = Valign.Middle;
-			SkinElementName = "Checkbox";
+			Initialize();
 		}
 
 		/// <summary>
-		/// Initializes the skin for this element by loading the texture and tiled rectangle required to draw it.
+		/// Initializes a new instance of the UiCheckBox class as the last child of parent.
 		/// </summary>
-		public override void InitializeSkin()
+		public UiCheckBox(UiElement parent)
+			: base(parent)
 		{
-			base.InitializeSkin();
-			// A skin with no "Checked" state gives a default rectangle, so the check mark draws
-			// with whatever that default holds.
-			skinSourceChecked = Skin.GetRectangle(SkinElementName, "Checked");
+			Initialize();
+		}
+
+		private void Initialize()
+		{
+			Margin = new UiPadding(3);
+			Padding = new UiPadding(3);
+			TextAlign = UiAlignStyle.OutsideRight | UiAlignStyle.Middle;
+			ElementName = "Checkbox";
 		}
 
 		/// <summary>
 		/// Callback method that is triggered when the control is clicked by a mouse.
 		/// </summary>
 		/// <param name="mouse">The mouse event details.</param>
-		protected override void OnMouseClick(MouseArgs mouse)
+		protected override void OnMouseClick(UiMouseProxy mouse)
 		{
 			// The toggle happens before the base click handling, so CheckedChanged handlers run
 			// before any click handlers in the base class.
@@ -93,16 +92,9 @@ namespace RensaRio.Gui
 
 			if (isChecked)
 			{
-				// RectangleTiled is copied by value here, so SetArea changes only the destination
-				// copy while skinSourceChecked keeps the source regions.
-				RectangleTiled dstChecked = skinSourceChecked;
-				dstChecked.SetArea(BoundsScaled.ToRectangle());
-				for (int i = 0; i < dstChecked.Length; i++)
-				{
-					// Each tile pairs destination i with source i from the same texture as the
-					// checkbox body.
-					spriteBatch.Draw(skinTexture, dstChecked[i], skinSourceChecked[i], TintColor);
-				}
+				// The theme element's checked state is drawn over the box's own state; a theme
+				// without one draws no check mark.
+				Style.DrawSprite(spriteBatch, Style.GetStateSprite("checked"), Bounds.ToRectangle());
 			}
 		}
 	}

@@ -5,6 +5,10 @@ namespace RensaRio.Gui.Elements
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
 
+    /// <summary>
+    /// Slider between two step buttons. Up or left-docked button lowers Value, the other raises it,
+    /// kept within 0 to 1.
+    /// </summary>
     public class UiScrollBar : UiElement
     {
         #region Fields
@@ -141,6 +145,11 @@ namespace RensaRio.Gui.Elements
         public UiButton ButtonDown
         {
             get { return buttonDown; }
+        }
+
+        public UiSlideBar SlideBar
+        {
+            get { return slideBar; }
         }
 
         public float StepSize

@@ -1,5 +1,6 @@
 using RensaRio.Gui.Theming;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace RensaRio.Gui.Layout
 {
@@ -60,6 +61,20 @@ namespace RensaRio.Gui.Layout
             // Target is updated first because ExtendTargetArea reads its area.
             target.SetArea(rectangle, extent);
             ExtendTargetArea();
+        }
+
+        /// <summary>
+        /// Draws the sprite's nine tiles into TargetExtended with Tint and Opacity; a disabled
+        /// layer or one without a sprite draws nothing.
+        /// </summary>
+        public void Draw(SpriteBatch spriteBatch) {
+            if (!Enabled || Sprite == null)
+                return;
+
+            UiRectangle source = Sprite.Rectangle;
+            Color color = new Color(Tint) * Opacity;
+            for (int i = 0; i < source.Length; i++)
+                spriteBatch.Draw(Sprite.Texture, targetExtended[i], source[i], color);
         }
 
         private void ExtendTargetArea() {

@@ -1,0 +1,14 @@
+using Microsoft.Xna.Framework;
+
+namespace RensaRio.Gui
+{
+	/// <summary>
+	/// The mouse as the UiManager last read it from the input manager.
+	/// </summary>
+	public class UiMouseProxy
+	{
+		public Vector2 Position { get; internal set; }
+
+		public bool IsLeftButtonPressed { get; internal set; }
+	}
+}

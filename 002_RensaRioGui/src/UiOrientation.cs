@@ -1,0 +1,8 @@
+namespace RensaRio.Gui
+{
+	public enum UiOrientation
+	{
+		Horizontal,
+		Vertical,
+	}
+}
