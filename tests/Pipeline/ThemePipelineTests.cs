@@ -50,7 +50,7 @@ namespace RensaRio.Tests.Pipeline
             Assert.Equal(480000, font.Resolution);
             Assert.EndsWith("font.spritefont", font.Font.Filename);
 
-            Assert.Equal(new[] { "four", "five", "six", "eight" }, theme.Sprites.Keys);
+            Assert.Equal(new[] { "four", "five", "six", "eight", "cursor.default" }, theme.Sprites.Keys);
             Assert.EndsWith("red.png", theme.Sprites["four"].Texture.Filename);
             Assert.EndsWith("blue.png", theme.Sprites["six"].Texture.Filename);
             AssertRectangles(theme.Sprites["four"].Rectangle, new Rectangle(0, 0, 0, 0), new Rectangle(8, 8, 0, 0));
