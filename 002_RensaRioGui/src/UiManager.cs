@@ -72,7 +72,6 @@ namespace RensaRio.Gui
 		private void RouteMouse( ManagedMouse input )
 		{
 			mouse.Position = input.Position;
-			mouse.IsLeftButtonPressed = input.IsLeftButtonPressed;
 
 			UiElement target = root.HitTest( mouse.Position );
 			if ( target == root )

@@ -8,7 +8,5 @@ namespace RensaRio.Gui
 	public class UiMouseProxy
 	{
 		public Vector2 Position { get; internal set; }
-
-		public bool IsLeftButtonPressed { get; internal set; }
 	}
 }

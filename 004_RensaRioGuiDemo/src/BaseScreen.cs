@@ -10,12 +10,9 @@ namespace RensaRio.Gui.Demo
 	{
 		public BaseScreen( UiManager manager )
 		{
-			Manager = manager;
 			Panel = new UiPanel { Dock = UiDockStyles.Fill, ElementName = null };
 			manager.Elements.Add( Panel );
 		}
-
-		public UiManager Manager { get; private set; }
 
 		public UiPanel Panel { get; private set; }
 	}

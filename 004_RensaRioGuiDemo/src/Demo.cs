@@ -8,8 +8,8 @@ using RensaRio.Gui.Theming;
 namespace RensaRio.Gui.Demo
 {
 	/// <summary>
-	/// The demo game: the event screen and an Xbox-style dashboard, one shown at a time; Tab (or
-	/// the gamepad's Back) switches. On the dashboard, Up and Down shift the menu, Left and Right
+	/// The demo game: the event screen and an Xbox-style dashboard, one shown at a time; Tab
+	/// switches. On the dashboard, Up and Down shift the menu, Left and Right
 	/// the selected preview, Enter hits the selected tile and Escape returns it; the gamepad's
 	/// DPad, A and B do the same.
 	/// </summary>
@@ -41,8 +41,6 @@ namespace RensaRio.Gui.Demo
 			Components.Add( ui );
 		}
 
-		public UiManager Ui { get { return ui; } }
-
 		protected override void LoadContent()
 		{
 			ui.Theme = Content.Load<UiTheme>( "Theme" );
@@ -67,7 +65,7 @@ namespace RensaRio.Gui.Demo
 			ManagedKeyboard keys = input.Keyboard;
 			ManagedGamePad pad = input.Gamepad;
 
-			if ( keys.IsKeyJustPressed( Keys.Tab ) || pad.IsButtonJustPressed( Buttons.Back ) )
+			if ( keys.IsKeyJustPressed( Keys.Tab ) )
 			{
 				dashboardScreen.Panel.Visible = !dashboardScreen.Panel.Visible;
 				eventScreen.Panel.Visible = !dashboardScreen.Panel.Visible;

@@ -16,11 +16,6 @@ namespace RensaRio.Components
             get { return newState; }
         }
 
-        public GamePadState OldState
-        {
-            get { return oldState; }
-        }
-
         public bool IsButtonPressed(Buttons button)
         {
             return newState.IsButtonDown(button);

@@ -17,16 +17,6 @@ namespace RensaRio.Components
             get { return newState; }
         }
 
-        public MouseState OldState
-        {
-            get { return oldState; }
-        }
-
-        public bool HasChanged
-        {
-            get { return oldState != newState; }
-        }
-
         /// <summary>
         /// Gets the cursor position in window coordinates.
         /// </summary>

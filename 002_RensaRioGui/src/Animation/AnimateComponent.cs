@@ -32,8 +32,6 @@ namespace RensaRio.Gui.Animation
 		/// </summary>
 		public Func<float, float> EaseFunction { get; set; }
 
-		public bool IsRunning { get { return running; } }
-
 		/// <summary>
 		/// Gets the share of the duration that has passed, from 0 to 1.
 		/// </summary>

@@ -13,18 +13,8 @@ namespace RensaRio.Gui.Elements
 		private UiOrientation barStyle = UiOrientation.Vertical;
 		private UiButton button;
 
-		public UiSlideBar()
-		{
-			Initialize();
-		}
-
 		public UiSlideBar( UiElement parent )
 			: base( parent )
-		{
-			Initialize();
-		}
-
-		private void Initialize()
 		{
 			button = new UiButton( this );
 			button.Size = new Vector2( 25 );
