@@ -15,6 +15,7 @@ namespace RensaRio.Gui.Layout
 		private UiElement element;
 		private UiVisualState state;
 		private UiVisualLayer layer = new UiVisualLayer();
+		private UiVisualLayer overlay = new UiVisualLayer();
 		private UiTheme layerTheme;
 		private bool invalid = true;
 
@@ -78,7 +79,8 @@ namespace RensaRio.Gui.Layout
 		/// </summary>
 		public void DrawSprite( SpriteBatch spriteBatch, UiThemeSprite sprite, Rectangle area )
 		{
-			DrawLayer( spriteBatch, new UiVisualLayer { Sprite = sprite }, area );
+			overlay.Sprite = sprite;
+			DrawLayer( spriteBatch, overlay, area );
 		}
 
 		private void DrawLayer( SpriteBatch spriteBatch, UiVisualLayer target, Rectangle area )
