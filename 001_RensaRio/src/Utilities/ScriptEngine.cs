@@ -17,10 +17,10 @@ namespace RensaRio.Utilities
         #region Fields
         /// <summary>
         /// An argument is either a quoted word, which may contain dots and is taken literally, or a
-        /// bare token. Anything after the first whitespace is captured as the rest of the arguments
-        /// and parsed recursively.
+        /// bare token, which may begin with a minus. Anything after the first whitespace is captured
+        /// as the rest of the arguments and parsed recursively.
         /// </summary>
-        private Regex regexArguments = new Regex(@"((('(?<string>\w+(\.\w+)*)')|(?<token>\w+([\w\.])*))(?<arguments>\s+.*)?)", RegexOptions.Compiled);
+        private Regex regexArguments = new Regex(@"((('(?<string>\w+(\.\w+)*)')|(?<token>-?\w+([\w\.])*))(?<arguments>\s+.*)?)", RegexOptions.Compiled);
         private ScriptScope globals = new ScriptScope();
         private Dictionary<string, ScriptFunction> functions = new Dictionary<string, ScriptFunction>();
         #endregion
