@@ -63,6 +63,9 @@ namespace RensaRio.Tests.Core
             Assert.Equal("q2ß´", keyboard.KeysToString("de-DE", keys, false, false));
             Assert.Equal("@²\\", keyboard.KeysToString("de-DE", keys, false, true));
             Assert.Equal("q2[]", keyboard.KeysToString("xx-XX", keys, false, false));
+            Keys[] oem = { Keys.OemQuotes, Keys.OemPipe, Keys.OemTilde, Keys.Decimal };
+            Assert.Equal("'\\`.", keyboard.KeysToString("en-US", oem, false, false));
+            Assert.Equal("\"|~", keyboard.KeysToString("en-US", oem, true, false));
             Assert.Equal(string.Empty, keyboard.KeysToString("de-DE", new Keys[0], true, true));
         }
     }
