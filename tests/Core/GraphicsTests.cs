@@ -126,6 +126,7 @@ namespace RensaRio.Tests.Core
                 float[] heights = new float[64];
                 noise.GetData(heights);
                 Assert.All(heights, h => Assert.InRange(h, 0f, 1f));
+                Assert.Equal(heights, HeightMap.FromTexture(noise));
 
                 Texture2D random = HeightMap.FromRandomNoise(game.GraphicsDevice, 4);
                 Vector4[] directions = new Vector4[16];

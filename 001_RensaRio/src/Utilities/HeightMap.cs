@@ -570,8 +570,7 @@ namespace RensaRio.Utilities
         {
             float[] field = Create(width, height, smoothsteps);
 
-            // This constructor creates a Color texture, while SetData writes floats into it.
-            Texture2D texture = new Texture2D(graphics, width, height);
+            Texture2D texture = new Texture2D(graphics, width, height, false, SurfaceFormat.Single);
             texture.SetData<float>(field);
 
             return texture;
