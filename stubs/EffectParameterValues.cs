@@ -1,6 +1,8 @@
-// Stand-in for members of the XNA API that MonoGame lacks: XNA's EffectParameter read and wrote
-// arrays of a given length, Boolean arrays and strings. MonoGame keeps Boolean values as Int32
-// and has no string parameters, so these readers and writers hand on to the members it has.
+// Stand-in for members of the XNA API that MonoGame lacks: XNA's EffectParameter read arrays of
+// a given length and Boolean arrays, wrote scalar arrays into the columns of a scalar or vector
+// parameter, and wrote strings. MonoGame keeps Boolean values as Int32, writes a scalar array only
+// into an array parameter's elements and has no string parameters, so these readers and writers
+// hand on to the members it has.
 using System;
 using System.Linq;
 
@@ -27,14 +29,44 @@ namespace Microsoft.Xna.Framework.Graphics
             return values;
         }
 
-        public static void SetValue(this EffectParameter parameter, bool[] values)
+        public static void SetColumns(this EffectParameter parameter, bool[] values)
         {
-            parameter.SetValue(values.Select(b => b ? 1 : 0).ToArray());
+            if (parameter.Elements.Count == 0 && values.Length == 1)
+                parameter.SetValue(values[0]);
+            else
+                parameter.SetColumns(values.Select(b => b ? 1 : 0).ToArray());
         }
 
+        public static void SetColumns(this EffectParameter parameter, int[] values)
+        {
+            if (parameter.Elements.Count > 0)
+                parameter.SetValue(values);
+            else if (values.Length == 1)
+                parameter.SetValue(values[0]);
+            else
+                parameter.SetColumns(values.Select(i => (float)i).ToArray());
+        }
+
+        public static void SetColumns(this EffectParameter parameter, float[] values)
+        {
+            if (parameter.Elements.Count > 0)
+                parameter.SetValue(values);
+            else if (values.Length == 1)
+                parameter.SetValue(values[0]);
+            else if (values.Length == 2)
+                parameter.SetValue(new Vector2(values[0], values[1]));
+            else if (values.Length == 3)
+                parameter.SetValue(new Vector3(values[0], values[1], values[2]));
+            else if (values.Length == 4)
+                parameter.SetValue(new Vector4(values[0], values[1], values[2], values[3]));
+            else
+                throw new InvalidCastException();
+        }
+
+        // Every parameter is one that is not a string, so a string is the wrong type for it.
         public static void SetValue(this EffectParameter parameter, string value)
         {
-            throw new NotSupportedException("MonoGame has no string effect parameters: " + parameter.Name);
+            throw new InvalidCastException("MonoGame has no string effect parameters: " + parameter.Name);
         }
     }
 }

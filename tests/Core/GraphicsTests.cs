@@ -36,6 +36,13 @@ namespace RensaRio.Tests.Core
                 Assert.True(effect.TryToSetParameter("DiffuseColor", new Vector4(1, 2, 0, 0)));
                 Assert.True(effect.Parameters["DiffuseColor"].TryToGetParameter(out value));
                 Assert.Equal(new Vector4(1, 2, 0, 0), value);
+                Assert.True(effect.TryToSetParameter("EmissiveColor", new[] { 1f, 2f }));
+                Assert.Equal(new Vector3(1, 2, 0), effect.Parameters["EmissiveColor"].GetValueVector3());
+                Assert.True(effect.TryToSetParameter("DiffuseColor", new[] { 1f, 2f, 3f, 4f, 5f }));
+                Assert.Equal(new Vector4(1, 2, 3, 4), effect.Parameters["DiffuseColor"].GetValueVector4());
+                Assert.True(effect.TryToSetParameter("EmissiveColor", new[] { 4, 5, 6 }));
+                Assert.Equal(new Vector3(4, 5, 6), effect.Parameters["EmissiveColor"].GetValueVector3());
+                Assert.False(power.TryToSetParameter(new[] { true }));
                 Assert.True(effect.TryToSetParameter("WorldViewProj", Matrix.CreateScale(2)));
                 Assert.Equal(Matrix.CreateScale(2), effect.Parameters["WorldViewProj"].GetValueMatrix());
 
@@ -48,7 +55,7 @@ namespace RensaRio.Tests.Core
 
                 Assert.False(power.TryToSetParameter(8L));
                 Assert.False(effect.TryToSetParameter("Missing", 1f));
-                Assert.Throws<NotSupportedException>(() => power.TryToSetParameter("text"));
+                Assert.False(power.TryToSetParameter("text"));
             });
         }
 

@@ -261,7 +261,7 @@ namespace RensaRio.Graphics
                     // {a, b, 0, 0}. Resize assigns a new array to the local variable, so the
                     // caller's array is left unchanged when the lengths differ.
                     Array.Resize(ref intValues, parameter.ColumnCount);
-                    parameter.SetValue(intValues);
+                    parameter.SetColumns(intValues);
                     return true;
                 }
 
@@ -269,7 +269,7 @@ namespace RensaRio.Graphics
                 {
                     Boolean[] boolValues = (Boolean[])value;
                     Array.Resize(ref boolValues, parameter.ColumnCount);
-                    parameter.SetValue(boolValues);
+                    parameter.SetColumns(boolValues);
                     return true;
                 }
 
@@ -277,7 +277,7 @@ namespace RensaRio.Graphics
                 {
                     Single[] singleValues = (Single[])value;
                     Array.Resize(ref singleValues, parameter.ColumnCount);
-                    parameter.SetValue(singleValues);
+                    parameter.SetColumns(singleValues);
                     return true;
                 }
 
