@@ -17,9 +17,9 @@ namespace XnaGuiContentPipeline
     public class UiThemeProcessor : ContentProcessor<UiThemeContent, UiThemeContent>
     {
         private const int MAX_SIZE = 1024;
-        private Color colorKeyColor;
+        private Color colorKeyColor = new Color(255, 0, 255, 255);
         private bool colorKeyEnabled;
-        private TextureProcessorOutputFormat textureFormat;
+        private TextureProcessorOutputFormat textureFormat = TextureProcessorOutputFormat.DxtCompressed;
 
         [DefaultValueAttribute(typeof(Color), "255, 0, 255, 255")]
         public virtual Color ColorKeyColor
@@ -169,14 +169,15 @@ namespace XnaGuiContentPipeline
                     }
                 }
                 Debug.Assert(key != "", "whoops");
-                // We can't store this inside another texture, it's too big, so dont try.
+                // We can't store this inside another texture, it's too big, so it gets one of its own.
                 if (bitmap.Width + 2 >= MAX_SIZE || bitmap.Height + 2 >= MAX_SIZE)
                 {
                     PackedBitmap item = new PackedBitmap();
                     item.Offset = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
                     item.Sprite = bitmap;
                     item.Bitmap = bitmap;
-                    item.Texture = outTexture;
+                    item.Texture = new Texture2DContent();
+                    item.Texture.Mipmaps.Add(bitmap);
                     retVal.Add(key, item);
                     continue;
                 }

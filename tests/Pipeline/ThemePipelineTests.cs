@@ -14,18 +14,37 @@ namespace RensaRio.Tests.Pipeline
 {
     public class ThemePipelineTests
     {
-        private static UiThemeContent Import(string xml)
+        private static T WithThemeFile<T>(string xml, Func<string, T> use)
         {
             string file = Path.Combine(ThemeBuilder.DataDirectory, Guid.NewGuid().ToString("N") + ".uitheme");
             File.WriteAllText(file, xml);
             try
             {
-                return new UiThemeImporter().Import(file, null);
+                return use(file);
             }
             finally
             {
                 File.Delete(file);
             }
+        }
+
+        private static UiThemeContent Import(string xml)
+        {
+            return WithThemeFile(xml, file => new UiThemeImporter().Import(file, null));
+        }
+
+        private static UiThemeContent Process(string file, OpaqueDataDictionary parameters)
+        {
+            string output = Path.Combine(Path.GetTempPath(), "rensario-process-" + Guid.NewGuid().ToString("N"));
+            PipelineBuildEvent build = new PipelineBuildEvent
+            {
+                SourceFile = file,
+                DestFile = Path.Combine(output, "Theme.xnb"),
+                Importer = "UiThemeImporter",
+                Processor = "UiThemeProcessor",
+                Parameters = parameters,
+            };
+            return (UiThemeContent)ThemeBuilder.CreateManager(output).ProcessContent(build);
         }
 
         private static string Theme(string sprites, string elements, string font = "<Font name='f'>font.spritefont</Font>")
@@ -91,16 +110,7 @@ namespace RensaRio.Tests.Pipeline
         [Fact]
         public void ProcessPacksEachImageOnceWithItsBorderAndMovesTheRectangles()
         {
-            string output = Path.Combine(Path.GetTempPath(), "rensario-process-" + Guid.NewGuid().ToString("N"));
-            PipelineBuildEvent build = new PipelineBuildEvent
-            {
-                SourceFile = Path.Combine(ThemeBuilder.DataDirectory, "theme.uitheme"),
-                DestFile = Path.Combine(output, "Theme.xnb"),
-                Importer = "UiThemeImporter",
-                Processor = "UiThemeProcessor",
-                Parameters = ThemeBuilder.ColorTextures(),
-            };
-            UiThemeContent theme = (UiThemeContent)ThemeBuilder.CreateManager(output).ProcessContent(build);
+            UiThemeContent theme = Process(Path.Combine(ThemeBuilder.DataDirectory, "theme.uitheme"), ThemeBuilder.ColorTextures());
 
             Texture2DContent sheet = theme.Sprites["four"].TextureContent;
             Assert.All(theme.Sprites.Values.Concat(theme.Elements[0].States), s => Assert.Same(sheet, s.TextureContent));
@@ -119,6 +129,22 @@ namespace RensaRio.Tests.Pipeline
             Assert.Equal(Color.Red, pixels.GetPixel(15, 9));
             Assert.Equal(Color.Transparent, pixels.GetPixel(16, 0));
             Assert.Equal(Color.Transparent, pixels.GetPixel(0, 10));
+
+            // An image too big for a sheet keeps a texture of its own; the colour key is magenta
+            // unless a theme names another.
+            string xml = "<Theme><Textures><Texture name='red'>red.png</Texture><Texture name='wide'>wide.png</Texture></Textures>"
+                + "<Fonts/><Sprites><Sprite name='wide' texture='wide'>0 0 1100 24</Sprite><Sprite name='dot' texture='red'>0 0 1 1</Sprite>"
+                + "</Sprites><Elements/></Theme>";
+            OpaqueDataDictionary keyed = ThemeBuilder.ColorTextures();
+            keyed.Add("ColorKeyEnabled", true);
+            UiThemeContent[] themes = WithThemeFile(xml, file => new[] { Process(file, ThemeBuilder.ColorTextures()), Process(file, keyed) });
+
+            Texture2DContent wide = themes[0].Sprites["wide"].TextureContent;
+            Assert.NotSame(themes[0].Sprites["dot"].TextureContent, wide);
+            pixels = (PixelBitmapContent<Color>)wide.Mipmaps[0];
+            Assert.Equal(new[] { 1100, 24 }, new[] { pixels.Width, pixels.Height });
+            Assert.Equal(Color.Magenta, pixels.GetPixel(0, 0));
+            Assert.Equal(Color.Transparent, ((PixelBitmapContent<Color>)themes[1].Sprites["wide"].TextureContent.Mipmaps[0]).GetPixel(0, 0));
         }
 
         [Fact]
