@@ -147,8 +147,6 @@ namespace RensaRio.Tests.Gui
                 ui.Manager.Elements.Add(strip);
                 UiMenuItem file = strip.AddMenuItem("File");
                 UiMenuItem edit = strip.AddMenuItem("Edit");
-                file.SubMenu.Size = new Vector2(100, 44);
-                edit.SubMenu.Size = new Vector2(100, 44);
                 UiMenuItem open = file.SubMenu.AddMenuItem("Open");
                 edit.SubMenu.AddMenuItem("Copy");
                 ui.Step(0);
@@ -156,7 +154,8 @@ namespace RensaRio.Tests.Gui
                 ui.Click(10, 10);
                 Assert.True(file.SubMenu.Visible);
                 Assert.Equal(1f, file.SubMenu.Opacity);
-                Assert.Equal(new Rectangle(0, 20, 100, 44), file.SubMenu.Bounds.ToRectangle());
+                Assert.Equal(new Rectangle(0, 20, 102, 24), file.SubMenu.Bounds.ToRectangle());
+                Assert.Equal(new Rectangle(20, 22, 80, 20), open.Bounds.ToRectangle());
                 ui.Click(10, 30);
                 Assert.True(file.SubMenu.Visible);
 
