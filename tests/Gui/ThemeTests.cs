@@ -111,6 +111,9 @@ namespace RensaRio.Tests.Gui
                 pixels = Render(game, ui);
                 Assert.Equal(Color.Transparent, pixels[15 * 100 + 15]);
                 Assert.DoesNotContain(Enumerable.Range(0, 20 * 20).Select(i => pixels[(i / 20) * 100 + 40 + i % 20]), c => c.A > 0);
+
+                bar.Value = 0;
+                Assert.DoesNotContain(Render(game, ui).Skip(40 * 100).Take(10 * 100).Where((c, i) => i % 100 < 90), c => c.A > 0);
             });
         }
 

@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 
 namespace RensaRio.Gui.Theming
@@ -41,12 +42,17 @@ namespace RensaRio.Gui.Theming
 		}
 
 		/// <summary>
-		/// Moves the corner tiles onto the corners of area.
+		/// Moves the corner tiles onto the corners of area, narrowing them where area is too
+		/// small to hold both, so that no tile lies outside it.
 		/// </summary>
 		public void SetArea( Rectangle area )
 		{
 			topLeft.X = area.X;
 			topLeft.Y = area.Y;
+			topLeft.Width = Math.Min( topLeft.Width, area.Width );
+			topLeft.Height = Math.Min( topLeft.Height, area.Height );
+			bottomRight.Width = Math.Min( bottomRight.Width, area.Width - topLeft.Width );
+			bottomRight.Height = Math.Min( bottomRight.Height, area.Height - topLeft.Height );
 			bottomRight.X = area.Right - bottomRight.Width;
 			bottomRight.Y = area.Bottom - bottomRight.Height;
 		}
