@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using RensaRio.Gui;
 using RensaRio.Gui.Elements;
+using RensaRio.Gui.Layout;
 using RensaRio.Gui.Theming;
 using RensaRio.Tests.Support;
 using Xunit;
@@ -64,6 +65,11 @@ namespace RensaRio.Tests.Gui
             Assert.Equal(new Rectangle(151, 144, 4, 1), target[8]);
             Assert.True(target != source);
             Assert.Equal(new Rectangle(0, 0, 8, 8), new UiRectangle(Rectangle.Empty, new Rectangle(8, 8, 0, 0))[4]);
+
+            UiVisualLayer layer = new UiVisualLayer { Extent = new UiPadding(5) };
+            layer.SetTargetArea(new Rectangle(100, 160, 30, 30));
+            Assert.Equal(new Rectangle(100, 160, 30, 30), layer.Target.GetArea());
+            Assert.Equal(new Rectangle(95, 155, 40, 40), layer.TargetExtended.GetArea());
         }
 
         private static Color[] Render(Game game, UiHarness ui)

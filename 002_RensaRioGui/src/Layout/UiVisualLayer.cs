@@ -59,7 +59,7 @@ namespace RensaRio.Gui.Layout
 
         public void SetTargetArea(Rectangle rectangle) {
             // Target is updated first because ExtendTargetArea reads its area.
-            target.SetArea(rectangle, extent);
+            target.SetArea(rectangle);
             ExtendTargetArea();
         }
 
