@@ -16,6 +16,8 @@ namespace RensaRio.Tests.Core
             Assert.Equal(new[] { true, false }, XmlStringConverter.ToBooleanArray(XmlStringConverter.ToString(new[] { true, false })));
             Assert.Equal(new[] { 1.5, -2 }, XmlStringConverter.ToDoubleArray("1.5  -2 "));
             Assert.Null(XmlStringConverter.ToSingleArray(null));
+            Assert.Empty(XmlStringConverter.ToInt32Array(XmlStringConverter.ToString(new int[0])));
+            Assert.Equal(new[] { 'a', ' ', '\t', 'b' }, XmlStringConverter.ToCharArray(XmlStringConverter.ToString(new[] { 'a', ' ', '\t', 'b' })));
             Assert.Throws<FormatException>(() => XmlStringConverter.ToInt32Array("1 x"));
         }
 

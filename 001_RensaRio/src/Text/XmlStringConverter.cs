@@ -7,8 +7,8 @@ namespace RensaRio.Text
 {
     /// <summary>
     /// Every array is written as its values, each followed by ARRAY_SEPARATOR, so there is always a
-    /// trailing separator: {1, 2} becomes "1 2 ". On reading, a null string gives null and any
-    /// entry that fails to parse throws.
+    /// trailing separator: {1, 2} becomes "1 2 ". On reading, a null string gives null, an empty
+    /// one an empty array, and any entry that fails to parse throws.
     /// </summary>
     public class XmlStringConverter : XmlConvert
     {
@@ -37,10 +37,9 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            // Split leaves an empty entry for every leading, trailing or repeated separator that
-            // NormalizeSpace keeps, and parsing an empty entry throws, so the reader relies on
-            // NormalizeSpace to remove those.
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            // NormalizeSpace leaves one separator between entries, and RemoveEmptyEntries drops the
+            // single empty entry that the empty text of an empty array splits into.
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             bool[] array = new bool[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -68,7 +67,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             sbyte[] array = new sbyte[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -96,7 +95,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             byte[] array = new byte[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -124,11 +123,12 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
-            char[] array = new char[split.Length];
-            for (int i = 0; i < split.Length; i++)
+            // Each char is followed by ARRAY_SEPARATOR and may itself be whitespace, so the chars
+            // are read from every other position instead of split.
+            char[] array = new char[(s.Length + 1) / 2];
+            for (int i = 0; i < array.Length; i++)
             {
-                array[i] = ToChar(split[i]);
+                array[i] = s[i * 2];
             }
             return array;
         }
@@ -152,7 +152,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             short[] array = new short[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -180,7 +180,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             int[] array = new int[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -208,7 +208,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             long[] array = new long[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -236,7 +236,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             ushort[] array = new ushort[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -264,7 +264,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             uint[] array = new uint[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -292,7 +292,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             ulong[] array = new ulong[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -320,7 +320,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             float[] array = new float[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -348,7 +348,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             double[] array = new double[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
@@ -376,7 +376,7 @@ namespace RensaRio.Text
             if (s == null)
                 return null;
 
-            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR);
+            string[] split = s.NormalizeSpace().Split(ARRAY_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
             decimal[] array = new decimal[split.Length];
             for (int i = 0; i < split.Length; i++)
             {
