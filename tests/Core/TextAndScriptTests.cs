@@ -85,7 +85,9 @@ namespace RensaRio.Tests.Core
             Assert.Equal(new Vector2(3, 6), engine.RunScript("scale factor point"));
             Assert.Equal(new Vector2(0.5f, 1), engine.RunScript("scale 0.5 point"));
             Assert.Equal(new Vector2(-2, -4), engine.RunScript("scale -2 point"));
+            Assert.Throws<ScriptException>(() => engine.RunScript("scale .5 point"));
             Assert.Equal("3", engine.RunScript("help 'scale'\nfactor"));
+            Assert.Equal(new Vector2(2, 4), engine.RunScript("scale 1 point\r\n\nscale 2 point\n"));
             Assert.Throws<ArgumentException>(() => engine.RegisterCommands(new Calculator()));
         }
 

@@ -16,11 +16,12 @@ namespace RensaRio.Utilities
     {
         #region Fields
         /// <summary>
-        /// An argument is either a quoted word, which may contain dots and is taken literally, or a
-        /// bare token, which may begin with a minus. Anything after the first whitespace is captured
-        /// as the rest of the arguments and parsed recursively.
+        /// An argument at the start of the text, after any whitespace, is either a quoted word,
+        /// which may contain dots and is taken literally, or a bare token, which may begin with a
+        /// minus. Anything after the first whitespace is captured as the rest of the arguments and
+        /// parsed recursively.
         /// </summary>
-        private Regex regexArguments = new Regex(@"((('(?<string>\w+(\.\w+)*)')|(?<token>-?\w+([\w\.])*))(?<arguments>\s+.*)?)", RegexOptions.Compiled);
+        private Regex regexArguments = new Regex(@"^\s*((('(?<string>\w+(\.\w+)*)')|(?<token>-?\w+([\w\.])*))(?<arguments>\s+.*)?)", RegexOptions.Compiled);
         private ScriptScope globals = new ScriptScope();
         private Dictionary<string, ScriptFunction> functions = new Dictionary<string, ScriptFunction>();
         #endregion
@@ -97,12 +98,15 @@ namespace RensaRio.Utilities
                 throw new ScriptException("Script is empty.");
 
             object returnValue = null;
-            // Lines split only on '\n', with any '\r' removed later by Trim. Only the value of the
-            // last line is returned, and an exception on any line stops the rest of the script.
+            // Lines split only on '\n', with any '\r' removed later by Trim. Blank lines are
+            // skipped. Only the value of the last command is returned, and an exception on any line
+            // stops the rest of the script.
             string[] lines = script.Split('\n');
 
             foreach (string currentLine in lines)
             {
+                if (currentLine.Trim().Length == 0)
+                    continue;
                 returnValue = RunLine(currentLine);
             }
 
@@ -112,8 +116,7 @@ namespace RensaRio.Utilities
         private object RunLine(string line)
         {
             // The command name is the text before the first space and the rest is passed on as the
-            // parameter string. An empty line gives an empty name, which fails the lookup and
-            // throws.
+            // parameter string.
             line = line.Trim();
             string commandName = null;
             string parameters = null;
@@ -163,7 +166,7 @@ namespace RensaRio.Utilities
         {
             // Recursion stops once every parameter has a value, when the index is out of range, or
             // when no argument text remains.
-            if (count >= types.Length || count < 0 || paramString == null)
+            if (count >= types.Length || count < 0 || String.IsNullOrEmpty(paramString))
                 return;
 
             Match match = regexArguments.Match(paramString);
