@@ -120,12 +120,11 @@ namespace RensaRio.Gui
 		/// <returns>Tiled rectangle for the specified skin element and state</returns>
 		public UiRectangle GetRectangle(string element, string state, UiRectangle defaultItem)
 		{
-			// The fallback only covers an unknown element; a known element lacking this state
-			// still returns a default UiRectangle, not defaultItem.
+			// The fallback covers an unknown element and a known element lacking this state.
 			TextureRectanglePair pair = null; UiRectangle source = defaultItem;
 			if (rectangles.TryGetValue(element, out pair))
 			{
-				source = pair.GetRectangle(state);
+				source = pair.GetRectangle(state, defaultItem);
 			}
 			return source;
 		}
@@ -151,14 +150,14 @@ namespace RensaRio.Gui
 			/// Gets a UiRectangle by its state, such as "Default" or "Hover".
 			/// </summary>
 			/// <param name="state">State of the rectangle, e.g. "Hover"</param>
+			/// <param name="defaultItem">What a state this pair lacks gives</param>
 			/// <returns>The UiRectangle that belongs to the specified state</returns>
-			public UiRectangle GetRectangle(string state)
+			public UiRectangle GetRectangle(string state, UiRectangle defaultItem = default(UiRectangle))
 			{
-				UiRectangle result = new UiRectangle();
-				// TryGetValue overwrites result with the default value on a miss, so the initial
-				// assignment does not act as a fallback.
-				rectangles.TryGetValue(state, out result);
-				return result;
+				UiRectangle result;
+				// TryGetValue overwrites result with the default value on a miss, so a miss returns
+				// defaultItem instead.
+				return rectangles.TryGetValue(state, out result) ? result : defaultItem;
 			}
 
 			/// <summary>

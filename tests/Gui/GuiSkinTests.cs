@@ -77,7 +77,7 @@ namespace RensaRio.Tests.Gui
                 UiRectangle fallback = new UiRectangle(new Rectangle(1, 1, 1, 1), new Rectangle(3, 3, 1, 1));
                 Assert.True(skin.GetRectangle("Button", "Default") == new UiRectangle(new Rectangle(0, 0, 2, 2), new Rectangle(6, 6, 2, 2)));
                 Assert.Equal(new Rectangle(0, 0, 8, 8), skin.GetRectangle("Button", "Hover", fallback).GetArea());
-                Assert.True(skin.GetRectangle("Button", "Missing", fallback) == new UiRectangle());
+                Assert.True(skin.GetRectangle("Button", "Missing", fallback) == fallback);
                 Assert.True(skin.GetRectangle("Missing", "Hover", fallback) == fallback);
                 Assert.True(skin.GetRectangle("Missing", "Hover") == new UiRectangle());
             });
