@@ -70,7 +70,7 @@ namespace RensaRio.Utilities
                 int n = x * 1619 + y * 31337 + octave * 6971 + seed * 1013;
                 n = (n << 13) ^ n;
                 n = n * (n * n * 15731 + 789221) + 1376312589;
-                return (n & 0x7fffffff) / (float)int.MaxValue;
+                return (n & int.MaxValue) / (float)int.MaxValue;
             }
         }
     }
