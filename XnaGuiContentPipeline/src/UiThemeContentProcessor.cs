@@ -119,10 +119,10 @@ namespace XnaGuiContentPipeline
                     sprite.TextureContent = bitmap.Texture;
                     // Both rectangles of the pair are shifted by the same offset, so their
                     // positions relative to each other stay the same.
-                    sprite.Rectangle.rectangle1.X += bitmap.Offset.X;
-                    sprite.Rectangle.rectangle1.Y += bitmap.Offset.Y;
-                    sprite.Rectangle.rectangle2.X += bitmap.Offset.X;
-                    sprite.Rectangle.rectangle2.Y += bitmap.Offset.Y;
+                    sprite.Rectangle.TopLeft.X += bitmap.Offset.X;
+                    sprite.Rectangle.TopLeft.Y += bitmap.Offset.Y;
+                    sprite.Rectangle.BottomRight.X += bitmap.Offset.X;
+                    sprite.Rectangle.BottomRight.Y += bitmap.Offset.Y;
                 }
             }
             foreach (var kvp in input.Sprites)
@@ -130,10 +130,10 @@ namespace XnaGuiContentPipeline
                 ThemeSpriteContent sprite = kvp.Value;
                 PackedBitmap bitmap = packed[sprite.Texture.Filename];
                 sprite.TextureContent = bitmap.Texture;
-                sprite .Rectangle.rectangle1.X += bitmap.Offset.X;
-                sprite.Rectangle.rectangle1.Y += bitmap.Offset.Y;
-                sprite.Rectangle.rectangle2.X += bitmap.Offset.X;
-                sprite.Rectangle.rectangle2.Y += bitmap.Offset.Y;
+                sprite .Rectangle.TopLeft.X += bitmap.Offset.X;
+                sprite.Rectangle.TopLeft.Y += bitmap.Offset.Y;
+                sprite.Rectangle.BottomRight.X += bitmap.Offset.X;
+                sprite.Rectangle.BottomRight.Y += bitmap.Offset.Y;
             }
            
         }
@@ -464,8 +464,8 @@ namespace XnaGuiContentPipeline
         {
             // The two rectangles are written in this order, and the runtime reader must read them
             // in the same order.
-            output.WriteObject(value.rectangle1);
-            output.WriteObject(value.rectangle2);
+            output.WriteObject(value.TopLeft);
+            output.WriteObject(value.BottomRight);
         }
 
         public override string GetRuntimeReader(TargetPlatform targetPlatform)
@@ -568,8 +568,8 @@ namespace XnaGuiContentPipeline
 
     public class TiledRectangleContent
     {
-        public Rectangle rectangle1;
-        public Rectangle rectangle2;
+        public Rectangle TopLeft;
+        public Rectangle BottomRight;
 
     }
 

@@ -207,8 +207,8 @@ namespace XnaGuiContentPipeline
 						stateContent.Rectangle = new TiledRectangleContent ();
 						// Rectangles are copied field by field into a new object so the state does
 						// not share the sprite's TiledRectangleContent instance.
-						stateContent.Rectangle.rectangle1 = sprite.Rectangle.rectangle1;
-						stateContent.Rectangle.rectangle2 = sprite.Rectangle.rectangle2;
+						stateContent.Rectangle.TopLeft = sprite.Rectangle.TopLeft;
+						stateContent.Rectangle.BottomRight = sprite.Rectangle.BottomRight;
 						stateContent.Resolution = sprite.Resolution;
 						stateContent.Texture = sprite.Texture;
 						stateContent.TextureContent = sprite.TextureContent;
@@ -300,56 +300,56 @@ namespace XnaGuiContentPipeline
 			if (values.Count == 4) {
 				//Xna.Rectangle based on SOURCE dimensions
 				TiledRectangleContent content = new TiledRectangleContent();
-				content.rectangle1.X = values[0];
-				content.rectangle1.Y = values[1];
-				content.rectangle1.Width = 0;
-				content.rectangle1.Height = 0;
+				content.TopLeft.X = values[0];
+				content.TopLeft.Y = values[1];
+				content.TopLeft.Width = 0;
+				content.TopLeft.Height = 0;
 				// Only the +1 makes the stored corner exclusive; example "0 0 31 31" gives
-				// rectangle2 at (32,32).
-				content.rectangle2.X = values[2] + 1;
-				content.rectangle2.Y = values[3] + 1;
-				content.rectangle2.Width = 0;
-				content.rectangle2.Height = 0;
+				// BottomRight at (32,32).
+				content.BottomRight.X = values[2] + 1;
+				content.BottomRight.Y = values[3] + 1;
+				content.BottomRight.Width = 0;
+				content.BottomRight.Height = 0;
 				return content;
 			} else if (values.Count == 5) {
 				//Xna.Rectangle based on SOURCE dimensions
 				TiledRectangleContent content = new TiledRectangleContent();
-				content.rectangle1.X = values[0];
-				content.rectangle1.Y = values[1];
-				content.rectangle1.Width = values[4];
-				content.rectangle1.Height = values[4];
-				// Moves the inclusive bottom-right corner back by the border so rectangle2 ends on
-				// it. Example "0 0 31 31 4": rectangle1 = (0,0,4,4), rectangle2 = (28,28,4,4).
-				content.rectangle2.X = values[2] + 1 - values[4];
-				content.rectangle2.Y = values[3] + 1 - values[4];
-				content.rectangle2.Width = values[4];
-				content.rectangle2.Height = values[4];
+				content.TopLeft.X = values[0];
+				content.TopLeft.Y = values[1];
+				content.TopLeft.Width = values[4];
+				content.TopLeft.Height = values[4];
+				// Moves the inclusive bottom-right corner back by the border so BottomRight ends on
+				// it. Example "0 0 31 31 4": TopLeft = (0,0,4,4), BottomRight = (28,28,4,4).
+				content.BottomRight.X = values[2] + 1 - values[4];
+				content.BottomRight.Y = values[3] + 1 - values[4];
+				content.BottomRight.Width = values[4];
+				content.BottomRight.Height = values[4];
 				return content;
 			} else if (values.Count == 6) {
 				//Xna.Rectangle based on SOURCE dimensions
 				TiledRectangleContent content = new TiledRectangleContent();
-				content.rectangle1.X = values[0];
-				content.rectangle1.Y = values[1];
-				content.rectangle1.Width = values[5];
+				content.TopLeft.X = values[0];
+				content.TopLeft.Y = values[1];
+				content.TopLeft.Width = values[5];
 				// Index 4 is the vertical border and index 5 the horizontal one, so "0 0 31 15 2
-				// 6" gives rectangle1 = (0,0,6,2) and rectangle2 = (26,14,6,2).
-				content.rectangle1.Height = values[4];
-				content.rectangle2.X = values[2] + 1 - values[5];
-				content.rectangle2.Y = values[3] + 1 - values[4];
-				content.rectangle2.Width = values[5];
-				content.rectangle2.Height = values[4];
+				// 6" gives TopLeft = (0,0,6,2) and BottomRight = (26,14,6,2).
+				content.TopLeft.Height = values[4];
+				content.BottomRight.X = values[2] + 1 - values[5];
+				content.BottomRight.Y = values[3] + 1 - values[4];
+				content.BottomRight.Width = values[5];
+				content.BottomRight.Height = values[4];
 				return content;
 			} else if (values.Count == 8) {
 				//Tiled Rectangles within a 9 slice
 				TiledRectangleContent content = new TiledRectangleContent();
-				content.rectangle1.X = values[0];
-				content.rectangle1.Y = values[1];
-				content.rectangle1.Width = values[2];
-				content.rectangle1.Height = values[3];
-				content.rectangle2.X = values[4];
-				content.rectangle2.Y = values[5];
-				content.rectangle2.Width = values[6];
-				content.rectangle2.Height = values[7];
+				content.TopLeft.X = values[0];
+				content.TopLeft.Y = values[1];
+				content.TopLeft.Width = values[2];
+				content.TopLeft.Height = values[3];
+				content.BottomRight.X = values[4];
+				content.BottomRight.Y = values[5];
+				content.BottomRight.Width = values[6];
+				content.BottomRight.Height = values[7];
 				return content;
 			} else {
 				throw new InvalidContentException (string.Format("Invalid Rectangle data {0}", value));

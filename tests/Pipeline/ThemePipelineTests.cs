@@ -55,8 +55,8 @@ namespace RensaRio.Tests.Pipeline
 
         private static void AssertRectangles(TiledRectangleContent content, Rectangle first, Rectangle second)
         {
-            Assert.Equal(first, content.rectangle1);
-            Assert.Equal(second, content.rectangle2);
+            Assert.Equal(first, content.TopLeft);
+            Assert.Equal(second, content.BottomRight);
         }
 
         [Fact]
