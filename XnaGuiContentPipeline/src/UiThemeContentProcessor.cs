@@ -17,7 +17,7 @@ namespace XnaGuiContentPipeline
     public class UiThemeProcessor : ContentProcessor<UiThemeContent, UiThemeContent>
     {
         private const int MAX_SIZE = 1024;
-        private Color colorKeyColor = new Color(255, 0, 255, 255);
+        private Color colorKeyColor = Color.Magenta;
         private bool colorKeyEnabled;
         private TextureProcessorOutputFormat textureFormat = TextureProcessorOutputFormat.DxtCompressed;
 
@@ -70,12 +70,10 @@ namespace XnaGuiContentPipeline
         {
             Dictionary<String, BitmapContent> bitmaps = new Dictionary<string, BitmapContent>();
 
-            foreach (var element in input.Elements)
+            foreach (ThemeElementContent element in input.Elements)
             {
-                ThemeElementContent elem = element;
-                foreach (var state in elem.States)
+                foreach (ThemeSpriteContent sprite in element.States)
                 {
-                    ThemeSpriteContent sprite = state;
                     string key;
                     TextureContent texture;
                     if (BuildTexture(sprite.Texture, context, out key, out texture))
@@ -91,9 +89,8 @@ namespace XnaGuiContentPipeline
                     }
                 }
             }
-            foreach (var kvp in input.Sprites)
+            foreach (ThemeSpriteContent sprite in input.Sprites.Values)
             {
-                ThemeSpriteContent sprite = kvp.Value;
                 string key;
                 TextureContent texture;
                 if (BuildTexture(sprite.Texture, context, out key, out texture))
@@ -108,12 +105,10 @@ namespace XnaGuiContentPipeline
             
             
             // Assign texture coordinates to the sprites
-            foreach (var element in input.Elements)
+            foreach (ThemeElementContent element in input.Elements)
             {
-                var elem = element;
-                foreach (var state in elem.States)
+                foreach (ThemeSpriteContent sprite in element.States)
                 {
-                    var sprite = state;
                     // The lookup uses the same filename key the bitmaps were gathered under.
                     PackedBitmap bitmap = packed[sprite.Texture.Filename];
                     sprite.TextureContent = bitmap.Texture;
@@ -125,9 +120,8 @@ namespace XnaGuiContentPipeline
                     sprite.Rectangle.BottomRight.Y += bitmap.Offset.Y;
                 }
             }
-            foreach (var kvp in input.Sprites)
+            foreach (ThemeSpriteContent sprite in input.Sprites.Values)
             {
-                ThemeSpriteContent sprite = kvp.Value;
                 PackedBitmap bitmap = packed[sprite.Texture.Filename];
                 sprite.TextureContent = bitmap.Texture;
                 sprite .Rectangle.TopLeft.X += bitmap.Offset.X;
@@ -148,14 +142,14 @@ namespace XnaGuiContentPipeline
         {
             // Bitmaps are visited in ascending height, so each new row starts below the tallest
             // cell placed so far.
-            IOrderedEnumerable<BitmapContent> call = from bitmap in bitmaps.Values orderby bitmap.Height select bitmap;
+            IOrderedEnumerable<BitmapContent> byHeight = from bitmap in bitmaps.Values orderby bitmap.Height select bitmap;
             Dictionary<string, PackedBitmap> retVal = new Dictionary<string, PackedBitmap>();
-            PixelBitmapContent<Color> out1 = new PixelBitmapContent<Color>(MAX_SIZE, MAX_SIZE);
-            Texture2DContent outTexture = new Texture2DContent();
-            outTexture.Mipmaps.Add(out1);
+            PixelBitmapContent<Color> sheet = new PixelBitmapContent<Color>(MAX_SIZE, MAX_SIZE);
+            Texture2DContent sheetTexture = new Texture2DContent();
+            sheetTexture.Mipmaps.Add(sheet);
             int pen_x = 0, pen_y = 0, max_y = 0;
 
-            foreach (var bitmap in call)
+            foreach (var bitmap in byHeight)
             {
                 // find the key for this bitmap
                 string key = "";
@@ -192,7 +186,7 @@ namespace XnaGuiContentPipeline
                     // we fit on the same row, add it and move to the next.
                     if (newx < MAX_SIZE)
                     {
-                        CopyAndPackBitmap(bitmap, out1, pen_x, pen_y, retVal, key, outTexture);
+                        CopyAndPackBitmap(bitmap, sheet, pen_x, pen_y, retVal, key, sheetTexture);
                         if (newy > max_y)
                             max_y = newy;
                         pen_x = newx;
@@ -208,7 +202,7 @@ namespace XnaGuiContentPipeline
                         newy = 2 + pen_y + bitmap.Height;
                         if (newy < MAX_SIZE)
                         {
-                            CopyAndPackBitmap(bitmap, out1, pen_x, pen_y, retVal, key, outTexture);
+                            CopyAndPackBitmap(bitmap, sheet, pen_x, pen_y, retVal, key, sheetTexture);
                             if (newy > max_y)
                                 max_y = newy;
                             pen_x = newx;
@@ -222,10 +216,10 @@ namespace XnaGuiContentPipeline
 
                             // Once a new sheet is started, the earlier sheet is never written to
                             // again. Its entries in retVal keep their own references to it.
-                            out1 = new PixelBitmapContent<Color>(MAX_SIZE, MAX_SIZE);
-                            outTexture = new Texture2DContent();
-                            outTexture.Faces[0].Add(out1);
-                            CopyAndPackBitmap(bitmap, out1, 0, 0, retVal, key, outTexture);
+                            sheet = new PixelBitmapContent<Color>(MAX_SIZE, MAX_SIZE);
+                            sheetTexture = new Texture2DContent();
+                            sheetTexture.Faces[0].Add(sheet);
+                            CopyAndPackBitmap(bitmap, sheet, 0, 0, retVal, key, sheetTexture);
                             // This bitmap now fills the top-left cell of the fresh sheet, so the
                             // cursor moves past it and the row height becomes its padded height.
                             pen_x = bitmap.Width+2;
@@ -237,10 +231,10 @@ namespace XnaGuiContentPipeline
                 else
                 {
                     // We don't fit in this texture, make a new texture for us.
-                    out1 = new PixelBitmapContent<Color>(MAX_SIZE, MAX_SIZE);
-                    outTexture = new Texture2DContent();
-                    outTexture.Faces[0].Add(out1);
-                    CopyAndPackBitmap(bitmap, out1, 0, 0, retVal, key, outTexture);
+                    sheet = new PixelBitmapContent<Color>(MAX_SIZE, MAX_SIZE);
+                    sheetTexture = new Texture2DContent();
+                    sheetTexture.Faces[0].Add(sheet);
+                    CopyAndPackBitmap(bitmap, sheet, 0, 0, retVal, key, sheetTexture);
                     pen_x = bitmap.Width + 2;
                     pen_y = 0;
                     max_y = bitmap.Height + 2;
@@ -434,7 +428,7 @@ namespace XnaGuiContentPipeline
         /// <summary>
         /// Picks how a font is built from its filename. An .xnb is used as it is, a .spritefont
         /// description is compiled with FontDescriptionProcessor, and anything else is treated as a
-        /// font texture for SpriteTextureProcessor.
+        /// font texture for FontTextureProcessor.
         /// </summary>
         ExternalReference<SpriteFontContent> BuildFont(ExternalReference<SpriteFontContent> font, ContentProcessorContext context)
         {
