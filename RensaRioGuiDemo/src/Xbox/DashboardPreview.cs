@@ -52,7 +52,7 @@ namespace RensaRio.Gui.Demo.Xbox
             panel.Width = WIDTH;
             panel.Height = HEIGHT;
             panel.Top = 0;
-            // This uses the same 342 pitch that the shift animations hard-code.
+            // This uses the same pitch as the shift animations.
             panel.Left = p * (panel.Width + SPACE);
             panel.ElementName = "BackgroundWhite";
             panel.TextColor = Vector3.Zero;
@@ -111,7 +111,7 @@ namespace RensaRio.Gui.Demo.Xbox
                 // The bounce pushes away from the end that was hit: right at the first tile, left
                 // at the last. With a single tile index is 0, so it pushes right.
                 int side = index == 0 ? 1 : -1;
-                float height = -19.499996f;
+                float height = (1 - 1.15f) * HEIGHT / 2;
                 if (i != index) height = 0;
 
                 // The first leg overshoots by 85 with BackOut, and its stop handler chains a
@@ -120,24 +120,24 @@ namespace RensaRio.Gui.Demo.Xbox
                 AnimatePosition a = new AnimatePosition(panel);
                 panel.Controllers.Add(a);
                 a.StartPosition = panel.Location;
-                a.EndPosition = new Vector2(delta * 342 + 85 * side, height);
+                a.EndPosition = new Vector2(delta * (WIDTH + SPACE) + 85 * side, height);
                 a.Duration = 100f;
                 a.EaseFunction = EaseFunctions.BackOut;
                 // delta, side, height and panel are declared inside the loop body, so each handler
                 // captures its own tile's values.
-                a.StopAnimation += delegate(AnimateComponent panelAninmation)
+                a.StopAnimation += delegate(AnimateComponent panelAnimation)
                 {
-                    panelAninmation.Target.Controllers.Remove(panelAninmation);
+                    panelAnimation.Target.Controllers.Remove(panelAnimation);
                     
                     AnimatePosition a2 = new AnimatePosition(panel);
                     panel.Controllers.Add(a2);
-                    a2.StartPosition = new Vector2(delta * 342 + 85 * side, height);
-                    a2.EndPosition = new Vector2(delta * 342, height);
+                    a2.StartPosition = new Vector2(delta * (WIDTH + SPACE) + 85 * side, height);
+                    a2.EndPosition = new Vector2(delta * (WIDTH + SPACE), height);
                     a2.Duration = 100f;
                     a2.EaseFunction = EaseFunctions.SineOut;
-                    a2.StopAnimation += delegate(AnimateComponent panelAninmation2)
+                    a2.StopAnimation += delegate(AnimateComponent panelAnimation2)
                     {
-                        panelAninmation2.Target.Controllers.Remove(panelAninmation2);
+                        panelAnimation2.Target.Controllers.Remove(panelAnimation2);
                     };
                     a2.Start();
                 };
@@ -154,16 +154,16 @@ namespace RensaRio.Gui.Demo.Xbox
 
                 if (delta == 0)
                 {
-                    float height = -19.499996f;
-                    float x = delta * 342 - 4 * 0.575f;
+                    float height = (1 - 1.15f) * HEIGHT / 2;
+                    float x = delta * (WIDTH + SPACE) - 4 * 0.575f;
                     panel.SlideTo(new Vector2(x, height), 250);
                     panel.InflateTo(new Vector2(WIDTH, HEIGHT) * 1.15f, 250);
                     panel.FadeIn(250);
                 }
                 else
                 {
-                    panel.SlideTo(new Vector2(delta * 342, 0), 250);
-                    panel.InflateTo(new Vector2(WIDTH, HEIGHT) * 1f, 250);
+                    panel.SlideTo(new Vector2(delta * (WIDTH + SPACE), 0), 250);
+                    panel.InflateTo(new Vector2(WIDTH, HEIGHT), 250);
                     panel.FadeIn(250);
                 }
             }
@@ -182,15 +182,15 @@ namespace RensaRio.Gui.Demo.Xbox
                     // to the origin and fade over 150. Return undoes this through StartShift,
                     // which fades every tile back in.
                     float height = -130f;
-                    float x = delta * 342 - 4f;
+                    float x = delta * (WIDTH + SPACE) - 4f;
                     panel.SlideTo(new Vector2(x, height), 250);
                     panel.InflateTo(new Vector2(WIDTH, HEIGHT) * 2f, 250);
                     panel.FadeOut(500);
                 }
                 else
                 {
-                    panel.SlideTo(new Vector2(0, 0), 250);
-                    panel.InflateTo(new Vector2(WIDTH, HEIGHT) * 1f, 250);
+                    panel.SlideTo(Vector2.Zero, 250);
+                    panel.InflateTo(new Vector2(WIDTH, HEIGHT), 250);
                     panel.FadeOut(150);
                 }
             }
