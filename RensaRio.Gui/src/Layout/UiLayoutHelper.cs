@@ -27,10 +27,10 @@ namespace RensaRio.Gui.Layout
 		/// </summary>
 		public static UiPadding GetScaledPadding( this UiManager manager, UiScaleAxis axis, UiPadding padding )
 		{ 
-			Vector2 val = GetScaleFactor( manager, axis );
+			Vector2 scale = GetScaleFactor( manager, axis );
 
-			if ( val != Vector2.One )
-				return new UiPadding( (int)( padding.Top * val.Y ), (int)( padding.Bottom * val.Y ), (int)( padding.Left * val.X ), (int)( padding.Right * val.X ) );
+			if ( scale != Vector2.One )
+				return new UiPadding( (int)( padding.Top * scale.Y ), (int)( padding.Bottom * scale.Y ), (int)( padding.Left * scale.X ), (int)( padding.Right * scale.X ) );
 			else   
 				return padding;
 		}
@@ -225,7 +225,7 @@ namespace RensaRio.Gui.Layout
 					// area.
 					pArea.Width = 0;
 					pArea.Height = 0;
-					pPadding = new UiPadding( 0 );
+					pPadding = UiPadding.Zero;
 					break;
 			}
 		}
