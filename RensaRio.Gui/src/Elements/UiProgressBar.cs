@@ -49,12 +49,12 @@ namespace RensaRio.Gui.Elements
 
         private void OnValueChanged()
         {
-            UiVisualStyleProgress x = Style as UiVisualStyleProgress;
-            if (x != null)
+            UiVisualStyleProgress progressStyle = Style as UiVisualStyleProgress;
+            if (progressStyle != null)
             {
                 // Only a progress style mirrors the value; with any other style the event still
                 // fires.
-                x.Progress = Value;
+                progressStyle.Progress = Value;
                 InvalidateStyle();
             }
             var e = ValueChanged;

@@ -42,13 +42,13 @@ namespace RensaRio.Gui.Elements
 		/// </summary>
 		public static UiRadioButton GetChecked( UiElement group )
 		{
-			UiRadioButton butt;
+			UiRadioButton button;
 
-			foreach ( UiElement d in group.Elements )
+			foreach ( UiElement element in group.Elements )
 			{
-				butt = d as UiRadioButton;
-				if ( butt != null && butt.Checked )
-					return butt;
+				button = element as UiRadioButton;
+				if ( button != null && button.Checked )
+					return button;
 			}
 
 			return null;
@@ -60,13 +60,13 @@ namespace RensaRio.Gui.Elements
 		/// </summary>
 		public static void ClearChecked( UiElement group )
 		{
-			UiRadioButton butt;
+			UiRadioButton button;
 
-			foreach ( UiElement d in group.Elements )
+			foreach ( UiElement element in group.Elements )
 			{
-				butt = d as UiRadioButton;
-				if ( butt != null && butt.Checked )
-					butt.Checked = false;
+				button = element as UiRadioButton;
+				if ( button != null && button.Checked )
+					button.Checked = false;
 			}
 		}
 	}
