@@ -4,7 +4,7 @@ using RensaRio.Gui.Elements;
 
 namespace RensaRio.Gui {
     /// <summary>
-    /// Defines a navigation node to be used with <see cref="UiNavigator"/>.
+    /// Defines a navigation node to be used with <see cref="UiNavigateGraph"/>.
     /// </summary>
     public class UiNavigateNode {
         /// <summary>
