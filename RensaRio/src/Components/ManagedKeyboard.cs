@@ -32,9 +32,7 @@ namespace RensaRio.Components
         /// </summary>
         private Dictionary<Keys, KeyStrings> GenerateEnBindings()
         {
-            Dictionary<Keys, KeyStrings> keyBinding = new Dictionary<Keys, KeyStrings>();
-
-            keyBinding = new Dictionary<Keys, KeyStrings>
+            Dictionary<Keys, KeyStrings> keyBinding = new Dictionary<Keys, KeyStrings>
             {
                 { Keys.A, new KeyStrings("a", "A", "", "") },
                 { Keys.B, new KeyStrings("b", "B", "", "") },
@@ -208,10 +206,7 @@ namespace RensaRio.Components
         /// </summary>
         private Dictionary<Keys, KeyStrings> GenerateDeBindings()
         {
-            Dictionary<Keys, KeyStrings> keyBinding = new Dictionary<Keys, KeyStrings>();
-
-
-            keyBinding = new Dictionary<Keys, KeyStrings>
+            Dictionary<Keys, KeyStrings> keyBinding = new Dictionary<Keys, KeyStrings>
             {
                 { Keys.A, new KeyStrings("a", "A", "", "") },
                 { Keys.B, new KeyStrings("b", "B", "", "") },
