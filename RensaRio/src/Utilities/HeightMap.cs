@@ -247,26 +247,23 @@ namespace RensaRio.Utilities
         /// <param name="smoothsteps">The amount of smoothing applied to the heightfield.</param>
         public static void Smooth(ref float[] heightField, int width, int length, int smoothsteps)
         {
-            // Box filter over the 3 by 3 neighbourhood. Each pass reads only from heightmap and
+            // Box filter over the 3 by 3 neighbourhood. Each pass reads only from heightField and
             // writes into temp, then copies temp back, so a cell never sees neighbours already
             // smoothed in the same pass.
-            int w = width;
-            int h = length;
-            float[] heightmap = heightField;
             // The temp buffer is allocated once and reused by every pass.
-            float[] temp = new float[heightmap.Length];
+            float[] temp = new float[heightField.Length];
             int index = 0;
 
             for (int i = 0; i < smoothsteps; i++)
             {
                 index = 0;
-                for (int z = 0; z < h; z++)
+                for (int z = 0; z < length; z++)
                 {
-                    for (int x = 0; x < w; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        index = x + (z * w);
+                        index = x + (z * width);
                         temp[index] = 0;
-                        temp[index] += heightmap[index];
+                        temp[index] += heightField[index];
 
                         // Neighbours that fall outside the grid are skipped, yet the sum is still
                         // divided by 9. Edge cells sum 6 values and corner cells 4, so border
@@ -274,36 +271,34 @@ namespace RensaRio.Utilities
                         // about 0.44.
                         if (x > 0)
                         {
-                            temp[index] += heightmap[index - 1];
+                            temp[index] += heightField[index - 1];
                             if (z > 0)
-                                temp[index] += heightmap[index - 1 - w];
-                            if (z < h - 1)
-                                temp[index] += heightmap[index - 1 + w];
+                                temp[index] += heightField[index - 1 - width];
+                            if (z < length - 1)
+                                temp[index] += heightField[index - 1 + width];
                         }
 
-                        if (x < w - 1)
+                        if (x < width - 1)
                         {
-                            temp[index] += heightmap[index + 1];
+                            temp[index] += heightField[index + 1];
                             if (z > 0)
-                                temp[index] += heightmap[index + 1 - w];
-                            if (z < h - 1)
-                                temp[index] += heightmap[index + 1 + w];
+                                temp[index] += heightField[index + 1 - width];
+                            if (z < length - 1)
+                                temp[index] += heightField[index + 1 + width];
                         }
 
                         if (z > 0)
-                            temp[index] += heightmap[index - w];
-                        if (z < h - 1)
-                            temp[index] += heightmap[index + w];
+                            temp[index] += heightField[index - width];
+                        if (z < length - 1)
+                            temp[index] += heightField[index + width];
 
                         temp[index] = temp[index] / 9;
                     }
                 }
                 // The result is written back into the caller's array, so the input is modified in
-                // place, and the ref assignment below hands back the same array.
-                Array.Copy(temp, heightmap, heightmap.Length);
+                // place.
+                Array.Copy(temp, heightField, heightField.Length);
             }
-
-            heightField = heightmap;
         }
 
         /// <summary>
@@ -334,8 +329,8 @@ namespace RensaRio.Utilities
             float[] newHeightField = new float[newWidth * newHeight];
 
             // Resizing 4 wide to 8 wide gives xFactor 0.5, so new column 3 samples source x 1.5.
-            float xFactor = (float)(oldWidth) / (float)newWidth;
-            float yFactor = (float)(oldHeight) / (float)newHeight;
+            float xFactor = (float)oldWidth / newWidth;
+            float yFactor = (float)oldHeight / newHeight;
 
             for (int y = 0; y < newHeight; y++)
             {
@@ -360,8 +355,8 @@ namespace RensaRio.Utilities
 
                     // Clamping at the last column makes x2 equal to x1, so both samples are the
                     // same texel and the result is that texel's value.
-                    x2 = (int)MathHelper.Clamp(x2 + x1, 0, oldWidth - 1);
-                    y2 = (int)MathHelper.Clamp(y2 + y1, 0, oldHeight - 1);
+                    x2 = MathHelper.Clamp(x2 + x1, 0, oldWidth - 1);
+                    y2 = MathHelper.Clamp(y2 + y1, 0, oldHeight - 1);
 
                     float p1 = heightField[x1 + (y1 * oldWidth)];
                     float p2 = heightField[x2 + (y1 * oldWidth)];
@@ -584,7 +579,7 @@ namespace RensaRio.Utilities
         /// <returns>A two dimensional texture with random noise.</returns>
         public static Texture2D FromRandomNoise(GraphicsDevice graphics, int size)
         {
-            Random rndm = new Random();
+            Random random = new Random();
             Texture2D tex = new Texture2D(graphics, size, size, false, SurfaceFormat.Vector4);
             Vector4[] data = new Vector4[size * size];
 
@@ -593,9 +588,9 @@ namespace RensaRio.Utilities
                 // Each texel holds a random direction normalized to unit length, with W fixed at
                 // 1. A zero vector would normalize to NaN components.
                 Vector3 dir = new Vector3(
-                    (float)(rndm.NextDouble() * 2f - 1f),
-                    (float)(rndm.NextDouble() * 2f - 1f),
-                    (float)(rndm.NextDouble() * 2f - 1f));
+                    (float)(random.NextDouble() * 2f - 1f),
+                    (float)(random.NextDouble() * 2f - 1f),
+                    (float)(random.NextDouble() * 2f - 1f));
                 dir.Normalize();
 
                 data[i].X = dir.X;
