@@ -172,12 +172,12 @@ namespace RensaRio.Utilities
             Match match = regexArguments.Match(paramString);
             Type type = types[count].ParameterType;
             string data = string.Empty;
-            string extrapolated = string.Empty;
+            string remainingArguments = string.Empty;
 
             if (match.Groups["string"].Success)
             {
                 data = match.Groups["string"].Value;
-                extrapolated = match.Groups["arguments"].Value;
+                remainingArguments = match.Groups["arguments"].Value;
             }
             else if (match.Groups["token"].Success)
             {
@@ -198,7 +198,7 @@ namespace RensaRio.Utilities
 
             if (match.Groups["arguments"].Success)
             {
-                extrapolated = match.Groups["arguments"].Value;
+                remainingArguments = match.Groups["arguments"].Value;
             }
 
             try
@@ -216,7 +216,7 @@ namespace RensaRio.Utilities
             // whitespace for the next match.
             if (paramString.Length > 0)
             {
-                ProcessParameters(extrapolated, stack, types, count + 1);
+                ProcessParameters(remainingArguments, stack, types, count + 1);
             }
         }
         #region Scripted Commands
